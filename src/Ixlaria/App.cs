@@ -45,6 +45,8 @@ namespace Ixlaria
             
             BackgroundMovie.loop = true;
             BackgroundMovie.Play();
+
+            SetupSmartFox();
         }
 
         void Update () {
@@ -61,9 +63,9 @@ namespace Ixlaria
                 Graphics.DrawTexture(new Rect(0, 0, Screen.width / 3, Screen.height), this.CameraTexture1, new Rect(0.0f, 0.0f, 0.5f, 1.0f), 0, 0, 0, 0, CornerPinMaterial_1);
                 // Second panel shows the right half (u from 0.5 to 1.0).
                 Graphics.DrawTexture(new Rect(Screen.width / 3, 0, Screen.width / 3, Screen.height), this.CameraTexture1, new Rect(0.5f, 0.0f, 0.5f, 1.0f), 0, 0, 0, 0, CornerPinMaterial_2);
-                // A negative width mirrors the right half horizontally; the x position equals the
-                // second panel's, so this draw covers the same third of the screen.
-                Graphics.DrawTexture(new Rect(Screen.width / 3 * 1, 0, Screen.width / 3, Screen.height), this.CameraTexture1, new Rect(0.5f, 0.0f, -0.5f, 1.0f), 0, 0, 0, 0, CornerPinMaterial_3);
+                // The third panel fills the last third of the screen; a negative width mirrors the
+                // right half horizontally.
+                Graphics.DrawTexture(new Rect(2 * Screen.width / 3, 0, Screen.width / 3, Screen.height), this.CameraTexture1, new Rect(0.5f, 0.0f, -0.5f, 1.0f), 0, 0, 0, 0, CornerPinMaterial_3);
             }
         }
 
