@@ -30,6 +30,13 @@ public class JobTests
         Assert.Equal(y, v.y, 3);
     }
 
+    static GameObject Throw(Scene s)
+    {
+        Run(1);
+        s.ThrowPanel.Use();
+        return Thrown();
+    }
+
     static GameObject Thrown()
     {
         return GameObject.FindGameObjectsWithTag("Exploder").Single(go => go.GetComponent<ThrowObject>());
@@ -264,9 +271,7 @@ public class JobTests
     public void ResetPanelBringsBackWhatWasTaggedAtItsStart()
     {
         Scene s = Scene.Build();
-        Run(1);
-        s.ThrowPanel.Use();
-        GameObject thrown = Thrown();
+        GameObject thrown = Throw(s);
         s.Crystals.ExploderObj.Explode();
         Host.Console.Add("old");
         Host.Keys.Add(KeyCode.R);
@@ -297,9 +302,7 @@ public class JobTests
         Scene s = Scene.Build();
         GameObject ball = s.ThrowPanel.ThrowObjects[0], box = s.ThrowPanel.ThrowObjects[1];
         s.ThrowPanel.ThrowObjects = new[] { ball };
-        Run(1);
-        s.ThrowPanel.Use();
-        GameObject thrown = Thrown();
+        GameObject thrown = Throw(s);
         Assert.Equal("Ball(Clone)", thrown.name);
         Assert.Equal(new Vector3(0, -1, 8), thrown.transform.position);
         Assert.Single(thrown.GetComponentsInChildren<BoxCollider>());
@@ -310,18 +313,14 @@ public class JobTests
 
         Object.Destroy(thrown);
         s.ThrowPanel.ThrowObjects = new[] { box };
-        Run(1);
-        s.ThrowPanel.Use();
-        Assert.Single(Thrown().GetComponentsInChildren<BoxCollider>());
+        Assert.Single(Throw(s).GetComponentsInChildren<BoxCollider>());
     }
 
     [Fact]
     public void ThrownObjectIsDestroyedAfterTenSeconds()
     {
         Scene s = Scene.Build();
-        Run(1);
-        s.ThrowPanel.Use();
-        GameObject thrown = Thrown();
+        GameObject thrown = Throw(s);
         Run(495);
         Assert.True(thrown);
         Run(10);
