@@ -189,11 +189,11 @@ public class Scene
         foreach (Material m in new[] { PanelPins[0], PanelPins[1], PanelPins[2], Pin.material })
             Console.WriteLine(m.name + ": A " + m.GetVector("_PtA") + " B " + m.GetVector("_PtB") + " C " + m.GetVector("_PtC") + " D " + m.GetVector("_PtD") + " S " + m.GetVector("_PtS"));
         Host.Drawn.ForEach(d => Console.WriteLine("drawn: " + d));
-        LineRenderer line = Lines.transform.childCount > 0 ? Lines.gameObject.GetComponentsInChildren<LineRenderer>()[0] : null;
-        if (line) Console.WriteLine("lines " + Lines.transform.childCount + ", first from " + line.positions[0] + " to " + line.positions[line.positions.Length - 1]);
+        LineRenderer[] lines = Lines.gameObject.GetComponentsInChildren<LineRenderer>();
+        if (lines.Length > 0) Console.WriteLine("lines " + lines.Length + ", first from " + lines[0].positions[0] + " to " + lines[0].positions[lines[0].positions.Length - 1]);
         var emitters = (IEnumerable)typeof(Emitter).GetField("m_VirtualEmitterList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Shards);
         int active = 0;
-        foreach (VirtualEmitter e in emitters ?? new VirtualEmitter[0]) if (e.Active) active++;
+        foreach (VirtualEmitter e in emitters) if (e.Active) active++;
         Console.WriteLine("crystals " + Crystals.gameObject.GetComponentsInChildren<GeoCrystal>().Length + ", shards " + Shards.transform.childCount + ", active emitters " + active);
         foreach (GameObject go in Crates)
             Console.WriteLine(go.name + (go.activeSelf ? " active" : " inactive") + (go.GetComponent<Renderer>().enabled ? ", shown" : ", hidden"));
@@ -202,7 +202,10 @@ public class Scene
         foreach (GameObject go in GameObject.FindGameObjectsWithTag("Exploder"))
             if (go.GetComponent<ThrowObject>()) Console.WriteLine("thrown " + go.name + " at " + go.transform.position + " velocity " + go.rigidbody.velocity);
         foreach (UseObject panel in new UseObject[] { ResetPanel, ThrowPanel })
-            if (panel.GetComponent<AudioSource>().lastPlayed) Console.WriteLine(panel.gameObject.name + " played " + panel.GetComponent<AudioSource>().lastPlayed.name);
+        {
+            AudioClip played = panel.GetComponent<AudioSource>().lastPlayed;
+            if (played) Console.WriteLine(panel.gameObject.name + " played " + played.name);
+        }
         Host.Console.ForEach(c => Console.WriteLine("console: " + c));
     }
 }

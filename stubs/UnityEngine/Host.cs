@@ -71,7 +71,10 @@ namespace UnityEngine
                 }
             Send("FixedUpdate");
             foreach (GameObject go in s_scene.ToArray())
-                if (go.activeInHierarchy && go.rigidbody) go.rigidbody.Step(DeltaTime);
+            {
+                Rigidbody body = go.rigidbody;
+                if (body && go.activeInHierarchy) body.Step(DeltaTime);
+            }
             Send("Update");
             Drawn.Clear();
             s_field = 0;
