@@ -25,7 +25,7 @@ public class RenderTextureHelper : MonoBehaviour {
 		GameObject.Find("Main Camera").camera.targetTexture = rt;
 		
 		// Adjust our camera viewport size
-		GameObject.Find("Main Camera").camera.rect = new Rect(0, 0, 1, Screen.width / Screen.height);
+		GameObject.Find("Main Camera").camera.rect = new Rect(0, 0, 1, (float)Screen.width / Screen.height);
 		
 		// Set our render texture as the main texture for our corner pin calculations
 		cornerPinMaterial.SetTexture("_MainTex", rt);

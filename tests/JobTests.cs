@@ -233,7 +233,8 @@ public class JobTests
         Transform shard = s.Shards.transform.Cast<Transform>().First();
         Assert.Equal(s.Camera.ScreenToWorldPoint(new Vector3(3840, 1280, 10)), shard.position);
         Run(1);
-        Assert.Equal(3, shard.GetComponent<MeshFilter>().mesh.vertices.Length);
+        Mesh mesh = shard.GetComponent<MeshFilter>().mesh;
+        Assert.Equal(3, mesh.vertices.Length);
         Assert.Same(s.Shards.MeshMaterial, shard.GetComponent<MeshRenderer>().material);
         Rigidbody body = shard.GetComponent<Rigidbody>();
         Assert.NotEqual(Vector3.zero, body.angularVelocity);
@@ -245,6 +246,7 @@ public class JobTests
         Assert.True(shard);
         Run(3);
         Assert.False(shard);
+        Assert.False(mesh);
     }
 
     [Fact]

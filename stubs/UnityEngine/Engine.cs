@@ -114,7 +114,11 @@ namespace UnityEngine
         public int[] triangles;
     }
 
-    public class MeshFilter : Component { public Mesh mesh; }
+    public class MeshFilter : Component
+    {
+        public Mesh mesh;
+        public Mesh sharedMesh { get { return mesh; } }
+    }
 
     public class Renderer : Component
     {

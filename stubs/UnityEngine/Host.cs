@@ -86,7 +86,7 @@ namespace UnityEngine
             }
             Send("OnDrawGizmos");
 
-            foreach (Object o in s_destroy) Remove(o);
+            for (int i = 0; i < s_destroy.Count; i++) Remove(s_destroy[i]);
             s_destroy.Clear();
             s_mouseWas = MouseButton;
             Keys.Clear();
@@ -136,17 +136,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends OnDestroy to the scripts that woke; an asset such as a Mesh is only marked.</summary>
         static void Remove(Object o)
         {
+            if (o.m_destroyed) return;
             o.m_destroyed = true;
             var go = o as GameObject;
             if (go == null)
             {
-                ((Component)o).gameObject.m_components.Remove((Component)o);
+                var component = o as Component;
+                if (component != null) component.gameObject.m_components.Remove(component);
                 return;
             }
             foreach (Transform child in go.transform) Remove(child.gameObject);
-            foreach (Component c in go.m_components) c.m_destroyed = true;
+            foreach (Component c in go.m_components)
+            {
+                if (c.m_awake) Send(c, "OnDestroy");
+                c.m_destroyed = true;
+            }
             go.transform.parent = null;
             s_scene.Remove(go);
         }

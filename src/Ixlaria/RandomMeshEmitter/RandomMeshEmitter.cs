@@ -187,5 +187,10 @@ public class RandomMeshParticle : MonoBehaviour
         if (Time.fixedTime - m_startTime > ParticleLife)
             Destroy(this.gameObject);
     }
+
+    void OnDestroy()
+    {
+        Destroy(this.gameObject.GetComponent<MeshFilter>().sharedMesh);
+    }
 }
 }
