@@ -74,7 +74,7 @@ public class GLLineRenderer : MonoBehaviour {
 		// Only lines with seed1 above 6 (about 40 percent) widen while the mouse is held; the rest
 		// keep an end width of 0.005.
 		lr.SetWidth(lrStartWidth, seed1 > 6f ? Mathf.Lerp(0.001f, 0.004f + seed2 * 0.003f, holdBlend) : 0.005f);
-		Color endColor = new Vector4(color2.r, color2.g, color2.b, color2.a);
+		Color endColor = color2;
 		// Lines with seed1 above 9 take alpha seed1*0.07 (about 0.63 to 0.69) while held.
 		endColor.a = Mathf.Lerp(color2.a, seed1 > 9f ? seed1 * 0.07f : color2.a, holdBlend);
 		lr.SetColors(color1, endColor);
@@ -90,7 +90,7 @@ public class GLLineRenderer : MonoBehaviour {
         	
         	// pointBlend[i] is the blend toward the mouse; the power of sqrt(i/n) makes points near
         	// the line start follow far less than those near its end.
-        	pointBlend[i] = Mathf.SmoothDamp(pointBlend[i], mouseHeld ? Mathf.Pow(mg, 3.0f + Mathf.Abs(seed1)*1.0f) : 0f, ref pointBlendVelocity[i], 0.5f);
+        	pointBlend[i] = Mathf.SmoothDamp(pointBlend[i], mouseHeld ? Mathf.Pow(mg, 3.0f + Mathf.Abs(seed1)) : 0f, ref pointBlendVelocity[i], 0.5f);
         
             float rr = Mathf.Sin(t)*Mathf.Cos(t*1.123f+seed1) + Mathf.Cos(t*4.411f+seed2)+t*4+ Mathf.Sin(t*0.31f);
             float pp = 2.0f * (Mathf.Cos(t*1.66f) + Mathf.Sin(t*2.32f+seed2) * Mathf.Cos(t*3.217f-seed1)) - t * 0.081f - Mathf.Cos(t*9.167f) * Mathf.Cos(rr);
@@ -103,7 +103,7 @@ public class GLLineRenderer : MonoBehaviour {
             pos.z = Mathf.Cos(aa) * mg;
 
 			Matrix4x4 mMat = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(Mathf.Sin(Time.fixedTime*0.1f)*100*mg, Mathf.Cos(Time.fixedTime*0.2f)*100*mg, 0), Vector3.one);
-			Vector3 mTmpPos = new Vector3(pos.x, pos.y, pos.z);
+			Vector3 mTmpPos = pos;
 			pos.x = Mathf.Lerp((((mMat.m00 * mTmpPos.x) + (mMat.m01 * mTmpPos.y)) + (mMat.m02 * mTmpPos.z))*s, mousePos.x, pointBlend[i]);
 			pos.y = Mathf.Lerp((((mMat.m10 * mTmpPos.x) + (mMat.m11 * mTmpPos.y)) + (mMat.m12 * mTmpPos.z))*s, mousePos.y, pointBlend[i]);
 			pos.z = Mathf.Lerp((((mMat.m20 * mTmpPos.x) + (mMat.m21 * mTmpPos.y)) + (mMat.m22 * mTmpPos.z))*s, 0f, pointBlend[i]);
