@@ -102,11 +102,11 @@ public class GLLineRenderer : MonoBehaviour {
             pos.y = Mathf.Sin(pt) * kk;
             pos.z = Mathf.Cos(aa) * mg;
 
-			Matrix4x4 mMat = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(Mathf.Sin(Time.fixedTime*0.1f)*100*mg, Mathf.Cos(Time.fixedTime*0.2f)*100*mg, 0), Vector3.one);
-			Vector3 mTmpPos = pos;
-			pos.x = Mathf.Lerp((((mMat.m00 * mTmpPos.x) + (mMat.m01 * mTmpPos.y)) + (mMat.m02 * mTmpPos.z))*s, mousePos.x, pointBlend[i]);
-			pos.y = Mathf.Lerp((((mMat.m10 * mTmpPos.x) + (mMat.m11 * mTmpPos.y)) + (mMat.m12 * mTmpPos.z))*s, mousePos.y, pointBlend[i]);
-			pos.z = Mathf.Lerp((((mMat.m20 * mTmpPos.x) + (mMat.m21 * mTmpPos.y)) + (mMat.m22 * mTmpPos.z))*s, 0f, pointBlend[i]);
+			Matrix4x4 rotation = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(Mathf.Sin(Time.fixedTime*0.1f)*100*mg, Mathf.Cos(Time.fixedTime*0.2f)*100*mg, 0), Vector3.one);
+			Vector3 unrotated = pos;
+			pos.x = Mathf.Lerp((((rotation.m00 * unrotated.x) + (rotation.m01 * unrotated.y)) + (rotation.m02 * unrotated.z))*s, mousePos.x, pointBlend[i]);
+			pos.y = Mathf.Lerp((((rotation.m10 * unrotated.x) + (rotation.m11 * unrotated.y)) + (rotation.m12 * unrotated.z))*s, mousePos.y, pointBlend[i]);
+			pos.z = Mathf.Lerp((((rotation.m20 * unrotated.x) + (rotation.m21 * unrotated.y)) + (rotation.m22 * unrotated.z))*s, 0f, pointBlend[i]);
     
             lr.SetPosition(i, pos);
             // Stepping t back per point spreads one curve along the line, each point sampling an
