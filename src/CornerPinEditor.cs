@@ -18,7 +18,7 @@ public class CornerPinEditor : MonoBehaviour {
 	public Vector2 scale = Vector2.one;
     
 	private bool m_keyDown;
-	private Vector2 v;
+	private Vector2 m_cursor;
 	
 	private string m_stringULx = "0";
 	private string m_stringULy = "0";
@@ -40,7 +40,7 @@ public class CornerPinEditor : MonoBehaviour {
 		// Shifts the editor one third of the screen per panel; with whichPanel 2 on a 3840-wide
 		// screen it moves 1280 pixels right.
 		editorPos.x += Screen.width / 3.0f * (whichPanel - 1);
-		v = editorPos;
+		m_cursor = editorPos;
 		// Start uses the inspector corner values plus offset, while the text fields begin at "0"
 		// and "100", so the first edit replaces all corners with the field values.
 		material.SetVector ("_PtA", new Vector4 (lowerLeft.x+offset.x, lowerLeft.y+offset.y, 0f, 1f));
@@ -63,45 +63,45 @@ public class CornerPinEditor : MonoBehaviour {
 	void OnGUI () {
 		if (!m_enabled) return;
 		
-		// v is a scratch cursor moved down per row and reset to editorPos after the fields are
+		// m_cursor moves down per row and is reset to editorPos after the fields are
 		// drawn, so the layout starts at the same place every OnGUI call.
-		v.x += 80;
-		GUI.Label(new Rect(10+v.x-80, 10+v.y, 100, 20), "Upper Left:");
-		m_stringULx = GUI.TextArea(new Rect(10+v.x, 10+v.y, 60, 20), m_stringULx, 200);
-		m_stringULy = GUI.TextArea(new Rect(10+v.x+70, 10+v.y, 60, 20), m_stringULy, 200);
-		GUI.Label(new Rect(10+v.x+62, 10+v.y, 10, 20), ",");
+		m_cursor.x += 80;
+		GUI.Label(new Rect(10+m_cursor.x-80, 10+m_cursor.y, 100, 20), "Upper Left:");
+		m_stringULx = GUI.TextArea(new Rect(10+m_cursor.x, 10+m_cursor.y, 60, 20), m_stringULx, 200);
+		m_stringULy = GUI.TextArea(new Rect(10+m_cursor.x+70, 10+m_cursor.y, 60, 20), m_stringULy, 200);
+		GUI.Label(new Rect(10+m_cursor.x+62, 10+m_cursor.y, 10, 20), ",");
 		
-		v.y += 27;
-		GUI.Label(new Rect(10+v.x-80, 10+v.y, 100, 20), "Lower Left:");
-		m_stringLLx = GUI.TextArea(new Rect(10+v.x, 10+v.y, 60, 20), m_stringLLx, 200);
-		m_stringLLy = GUI.TextArea(new Rect(10+v.x+70, 10+v.y, 60, 20), m_stringLLy, 200);
-		GUI.Label(new Rect(10+v.x+62, 10+v.y, 10, 20), ",");
+		m_cursor.y += 27;
+		GUI.Label(new Rect(10+m_cursor.x-80, 10+m_cursor.y, 100, 20), "Lower Left:");
+		m_stringLLx = GUI.TextArea(new Rect(10+m_cursor.x, 10+m_cursor.y, 60, 20), m_stringLLx, 200);
+		m_stringLLy = GUI.TextArea(new Rect(10+m_cursor.x+70, 10+m_cursor.y, 60, 20), m_stringLLy, 200);
+		GUI.Label(new Rect(10+m_cursor.x+62, 10+m_cursor.y, 10, 20), ",");
 		
-		v.y += 37;
-		GUI.Label(new Rect(10+v.x-80, 10+v.y, 100, 25), "Upper Right:");
-		m_stringURx = GUI.TextArea(new Rect(10+v.x, 10+v.y, 60, 20), m_stringURx, 200);
-		m_stringURy = GUI.TextArea(new Rect(10+v.x+70, 10+v.y, 60, 20), m_stringURy, 200);
-		GUI.Label(new Rect(10+v.x+62, 10+v.y, 10, 20), ",");
+		m_cursor.y += 37;
+		GUI.Label(new Rect(10+m_cursor.x-80, 10+m_cursor.y, 100, 25), "Upper Right:");
+		m_stringURx = GUI.TextArea(new Rect(10+m_cursor.x, 10+m_cursor.y, 60, 20), m_stringURx, 200);
+		m_stringURy = GUI.TextArea(new Rect(10+m_cursor.x+70, 10+m_cursor.y, 60, 20), m_stringURy, 200);
+		GUI.Label(new Rect(10+m_cursor.x+62, 10+m_cursor.y, 10, 20), ",");
 		
-		v.y += 27;
-		GUI.Label(new Rect(10+v.x-80, 10+v.y, 100, 25), "Lower Right:");
-		m_stringLRx = GUI.TextArea(new Rect(10+v.x, 10+v.y, 60, 20), m_stringLRx, 200);
-		m_stringLRy = GUI.TextArea(new Rect(10+v.x+70, 10+v.y, 60, 20), m_stringLRy, 200);
-		GUI.Label(new Rect(10+v.x+62, 10+v.y, 10, 20), ",");
+		m_cursor.y += 27;
+		GUI.Label(new Rect(10+m_cursor.x-80, 10+m_cursor.y, 100, 25), "Lower Right:");
+		m_stringLRx = GUI.TextArea(new Rect(10+m_cursor.x, 10+m_cursor.y, 60, 20), m_stringLRx, 200);
+		m_stringLRy = GUI.TextArea(new Rect(10+m_cursor.x+70, 10+m_cursor.y, 60, 20), m_stringLRy, 200);
+		GUI.Label(new Rect(10+m_cursor.x+62, 10+m_cursor.y, 10, 20), ",");
 		
-        v.y += 37;
-        GUI.Label(new Rect(10+v.x-80, 10+v.y, 100, 25), "Scale:");
-        m_stringSx = GUI.TextArea(new Rect(10+v.x, 10+v.y, 60, 20), m_stringSx, 200);
-		m_stringSy = GUI.TextArea(new Rect(10+v.x+70, 10+v.y, 60, 20), m_stringSy, 200);
-		GUI.Label(new Rect(10+v.x+62, 10+v.y, 10, 20), ",");
+        m_cursor.y += 37;
+        GUI.Label(new Rect(10+m_cursor.x-80, 10+m_cursor.y, 100, 25), "Scale:");
+        m_stringSx = GUI.TextArea(new Rect(10+m_cursor.x, 10+m_cursor.y, 60, 20), m_stringSx, 200);
+		m_stringSy = GUI.TextArea(new Rect(10+m_cursor.x+70, 10+m_cursor.y, 60, 20), m_stringSy, 200);
+		GUI.Label(new Rect(10+m_cursor.x+62, 10+m_cursor.y, 10, 20), ",");
 		
-		v.y += 27;
-		GUI.Label(new Rect(10+v.x-80, 10+v.y, 100, 25), "Offset:");
-		m_stringOx = GUI.TextArea(new Rect(10+v.x, 10+v.y, 60, 20), m_stringOx, 200);
-		m_stringOy = GUI.TextArea(new Rect(10+v.x+70, 10+v.y, 60, 20), m_stringOy, 200);
-		GUI.Label(new Rect(10+v.x+62, 10+v.y, 10, 20), ",");
+		m_cursor.y += 27;
+		GUI.Label(new Rect(10+m_cursor.x-80, 10+m_cursor.y, 100, 25), "Offset:");
+		m_stringOx = GUI.TextArea(new Rect(10+m_cursor.x, 10+m_cursor.y, 60, 20), m_stringOx, 200);
+		m_stringOy = GUI.TextArea(new Rect(10+m_cursor.x+70, 10+m_cursor.y, 60, 20), m_stringOy, 200);
+		GUI.Label(new Rect(10+m_cursor.x+62, 10+m_cursor.y, 10, 20), ",");
 		
-		v = editorPos;
+		m_cursor = editorPos;
 
 		// All twelve fields are parsed together; a single empty or non-integer field throws and
 		// the catch leaves the material unchanged until every field parses.
