@@ -52,7 +52,7 @@ public class CornerPinEditor : MonoBehaviour {
 	
 	void Update () {
 		//toggle editor
-		if (Input.GetKeyDown(KeyCode.CapsLock) &! m_keyDown) {
+		if (Input.GetKeyDown(KeyCode.CapsLock) && !m_keyDown) {
 			m_keyDown = true;
 			m_enabled = !m_enabled;
 		} else {
