@@ -22,13 +22,13 @@ namespace Ixlaria.CrystalEmitter
         private Mesh m_Mesh;
         private float m_ParticleLife;
         private float m_BirthTime;
-        private Transform m_t;
+        private Transform m_Transform;
         
         void Start() {
             m_GrowthTop = UnityEngine.Random.Range(GROWTH_RANGE_MIN, GROWTH_RANGE_MAX);
             
-            m_t = transform;
-            m_t.localScale = Vector3.zero;
+            m_Transform = transform;
+            m_Transform.localScale = Vector3.zero;
             
             m_BirthTime = Time.time;
             
@@ -36,11 +36,11 @@ namespace Ixlaria.CrystalEmitter
         }
         
         void Update() {
-            if (m_t.localScale.x < m_GrowthTop) {
+            if (m_Transform.localScale.x < m_GrowthTop) {
                 // Each frame closes a random 1 to 40 percent of the remaining gap, so growth slows
                 // as it nears m_GrowthTop and never overshoots.
-                float tempGrow = (m_GrowthTop - m_t.localScale.x) * UnityEngine.Random.Range(0.01f, 0.4f);
-                m_t.localScale += new Vector3(tempGrow, tempGrow, tempGrow);
+                float tempGrow = (m_GrowthTop - m_Transform.localScale.x) * UnityEngine.Random.Range(0.01f, 0.4f);
+                m_Transform.localScale += new Vector3(tempGrow, tempGrow, tempGrow);
             }
             
             // ParticleLife must be set before the first Update; at its default of 0 the crystal
