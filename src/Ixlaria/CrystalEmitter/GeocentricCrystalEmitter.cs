@@ -13,7 +13,7 @@ namespace Ixlaria.CrystalEmitter
         private const float GROWTH_RANGE_MIN = 0.05f;
         private const float GROWTH_RANGE_MAX = 0.5f;
     
-        public Ixlaria.CrystalEmitter.ExploderObject Exploder;
+        public ExploderObject Exploder;
         
         private Vectrosity.VectorLine m_line;
         
