@@ -7,7 +7,7 @@ using Xunit;
 // The engine's state is static: one test at a time, each in a new scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class SceneTests
 {
     static readonly Vector3 Corner = new Vector3(3840, 1280, 0);
 
