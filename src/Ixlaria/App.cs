@@ -17,7 +17,7 @@ namespace Ixlaria
     public class App : MonoBehaviour {
     
         // Our SmartFox client object
-        Sfs2X.SmartFox m_SmartFoxClient;
+        SmartFox m_SmartFoxClient;
 
         //Config data
         const int FULL_SCREEN_WIDTH = 3840;
@@ -70,7 +70,7 @@ namespace Ixlaria
         }
 
         void SetupSmartFox () {
-            m_SmartFoxClient = new Sfs2X.SmartFox();
+            m_SmartFoxClient = new SmartFox();
         }
 
         void SetupSplitScreen() {
